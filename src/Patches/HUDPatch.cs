@@ -24,10 +24,9 @@ namespace DontBlink.Patches
 
         static int blinking_meter_bars_cur { get; set; } = 0;
         /// <summary>
-        /// Starts at 10 while the current count starts at 0, so the first update always draws the
-        /// meter.
+        /// Starts at -1, a count the meter never shows, so the first update always draws the meter.
         /// </summary>
-        static int blinking_meter_bars_old { get; set; } = 10; // something different from current so it's updated at least once
+        static int blinking_meter_bars_old { get; set; } = -1; // something different from current so it's updated at least once
         static TextMeshProUGUI blinking_meter_text { get; set; }
 
         [HarmonyPatch("Start")]
