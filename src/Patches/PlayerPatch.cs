@@ -203,8 +203,8 @@ namespace DontBlink.Patches
                 {
                     coilhead_sight_time_remaining = ConfigSettings.blink_exp_coilhead_active_duration.Value;
                 }
-                // Fixed at one second; the cooldown config value is not read.
-                blink_fear_cooldown = 1f; // 1s cooldown to avoid consecutive blinking
+                // cooldown to avoid consecutive blinking
+                blink_fear_cooldown = ConfigSettings.blink_exp_fear_internal_cooldown.Value;
                 Blink();
             }
         }

@@ -179,7 +179,7 @@ namespace DontBlink.Utils
             
             // 0 is off, 1 gives a chance based on fear level, and any value above 1 always blinks.
             blink_exp_fear_use = Instance.Config.Bind("DontBlink", "Blink Exp Fear Use", 0, "Allow 'fear events' to make you forcefully blink. When your fear suddenly increases, you will 'stutter' by blinking. The blinking is random and based on the induced 'fear level', higher fear means higher probability to blink.\n• 0 = Disabled;\n• 1 = Blink based on induced fear level;\n• 2 = Always blink when your fear suddenly increased.");
-            // Bound to the file, but the cooldown used is a fixed one second.
+            // Seconds after a fear blink during which fear events cannot blink again.
             blink_exp_fear_internal_cooldown = Instance.Config.Bind("DontBlink", "Blink Exp Fear Internal Cooldown", 1f, "An internal cooldown to avoid constant blinking due to some fear events. Default is 1 second.");
 
             blink_exp_coilhead_active = Instance.Config.Bind("DontBlink", "Blink Exp Coilhead Activation", false, "Auto blink & meter are only active when you see a coilhead.");
