@@ -65,8 +65,9 @@ public static class Game
                 case "wait": Frames(Number(a[1])); break;
                 case "press":
                     Key key = Enum.Parse<Key>(a[1], true);
+                    float held = Number(a[2]);
                     Keyboard.current.SetKey(key, true);
-                    Frames(Number(a[2]));
+                    Frames(held);
                     Keyboard.current.SetKey(key, false);
                     break;
                 case "menu": player.quickMenuManager.isMenuOpen = !player.quickMenuManager.isMenuOpen; break;
