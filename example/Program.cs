@@ -90,8 +90,8 @@ public static class Game
                 case "fear": player.JumpToFearLevel(Number(a[1])); break;
                 case "coil": InFront<SpringManAI>(); break;
                 case "girl":
-                    if (a.Length > 1 && a[1] == "hidden") InFront<DressGirlAI>().skinnedMeshRenderers[0].gameObject.layer = 23;
-                    else InFront<DressGirlAI>();
+                    DressGirlAI girl = InFront<DressGirlAI>();
+                    if (a.Length > 1 && a[1] == "hidden") girl.skinnedMeshRenderers[0].gameObject.layer = 23;
                     break;
                 case "turn": player.transform.forward = player.transform.forward * -1f; break;
                 default: Out.WriteLine($"unknown command: {line}"); return;
