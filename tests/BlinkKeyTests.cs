@@ -1,3 +1,5 @@
+using GameNetcodeStuff;
+using UnityEngine;
 using Xunit;
 
 public class BlinkKeyTests
@@ -27,8 +29,10 @@ public class BlinkKeyTests
     {
         using var calm = Play.Calm(20f);
         Game.Scene();
+        PlayerControllerB other = new GameObject("OtherPlayer").AddComponent<PlayerControllerB>();
         Assert.Contains("line of sight to (0, 1, 10): True", Play.Run("wait 0.5", "look 0 1 10"));
         Assert.Contains("line of sight to (0, 1, 10): False", Play.Run("press C 0.05", "look 0 1 10"));
+        Assert.True(other.HasLineOfSightToPosition(new Vector3(0f, 1f, 10f)));
         Assert.Contains("line of sight to (0, 1, 10): True", Play.Run("wait 1", "look 0 1 10"));
     }
 
@@ -38,6 +42,7 @@ public class BlinkKeyTests
         using var calm = Play.Calm(3f);
         Game.Scene();
         Assert.Contains("eyes open", Play.Run("press C 0.5", "die", "wait 0.02"));
+        Assert.Contains("line of sight to (0, 1, 10): True", Play.Run("look 0 1 10"));
         Assert.DoesNotContain("eyes closed", Play.Run("wait 20"));
     }
 }

@@ -158,11 +158,12 @@ namespace DontBlink.Patches
             if (local_player == null) return;
 
             // Dying during a blink would otherwise leave the screen black, so it is faded back in
-            // at once.
+            // at once, and the blink ends so that line-of-sight checks work again.
             if (local_player.isPlayerDead)
             {
                 // fade eyes back in
                 HUDManager.Instance.playerScreenTexture.CrossFadeAlpha(1f, Time.deltaTime, false);
+                blink_duration_buffer_in = blink_duration_buffer_out = 0f;
             }
         }
 
@@ -171,11 +172,11 @@ namespace DontBlink.Patches
         /// </summary>
         [HarmonyPatch("HasLineOfSightToPosition")]
         [HarmonyPrefix]
-        static bool HasLineOfSightToPositionPrePatch(ref bool __result)
+        static bool HasLineOfSightToPositionPrePatch(PlayerControllerB __instance, ref bool __result)
         {
-            // While the eyes are closing or opening, the player sees nothing; every line-of-sight
-            // query for every player returns false without running the game code.
-            if (blink_duration_buffer_in + blink_duration_buffer_out > 0)
+            // While the eyes are closing or opening, the local player sees nothing; its
+            // line-of-sight queries return false without running the game code.
+            if (blink_duration_buffer_in + blink_duration_buffer_out > 0 && __instance == local_player)
             {
                 __result = false;
                 return false;
