@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using BepInEx.Bootstrap;
 using HarmonyLib;
 using Xunit;
@@ -32,5 +33,15 @@ public class InsanityRemasteredTests
             harmony.UnpatchAll("DontBlinkInsanityRemastered");
             Play.Plugin.GetType().GetProperty("has_insanity_remastered").SetValue(null, false);
         }
+    }
+
+    [Fact]
+    public void AVersionWithoutTheUpdateMethodLoadsWithoutThrowing()
+    {
+        AssemblyBuilder mod = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("InsanityRemastered.Older"), AssemblyBuilderAccess.Run);
+        mod.DefineDynamicModule("InsanityRemastered.Older").DefineType("PlayerPatcher").CreateType();
+        Type integrator = Play.Plugin.GetType().Assembly.GetType("DontBlink.Integrations.ModIntegrator");
+        try { integrator.GetMethod("CheckAssemblyPatches").Invoke(null, new object[] { mod }); }
+        finally { Play.Plugin.GetType().GetProperty("has_insanity_remastered").SetValue(null, false); }
     }
 }

@@ -28,10 +28,11 @@ namespace DontBlink.Integrations
                 {
                     if (types[i].Name == "PlayerPatcher")
                     {
-                        // If the method is not found, the null target is handed to Harmony.Patch.
+                        // If the method is not found, nothing is patched.
                         MethodInfo first = types[i].GetMethod("_Update", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
                         HarmonyMethod second = new HarmonyMethod(typeof(InsanityRemasteredIntegration).GetMethod("IRUpdate", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy));
-                        harmony.Patch(first, null, second);
+                        if (first != null)
+                            harmony.Patch(first, null, second);
                         // Only the first type with this name is patched.
                         break;
                     }
