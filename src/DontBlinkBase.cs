@@ -40,8 +40,7 @@ namespace DontBlink
             AppDomain.CurrentDomain.AssemblyLoad += ModIntegrator.CurrentDomain_AssemblyLoad;
 
             // Assemblies already loaded never raise AssemblyLoad, so they are scanned here once.
-            Assembly[] ass = AppDomain.CurrentDomain.GetAssemblies();
-            foreach (Assembly assembly in ass)
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 ModIntegrator.CheckAssemblyPatches(assembly);
             }
