@@ -29,10 +29,10 @@ namespace DontBlink.Integrations
                     if (types[i].Name == "PlayerPatcher")
                     {
                         // If the method is not found, nothing is patched.
-                        MethodInfo first = types[i].GetMethod("_Update", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
-                        HarmonyMethod second = new HarmonyMethod(typeof(InsanityRemasteredIntegration).GetMethod("IRUpdate", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy));
-                        if (first != null)
-                            harmony.Patch(first, null, second);
+                        MethodInfo update_method = types[i].GetMethod("_Update", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
+                        HarmonyMethod update_postfix = new HarmonyMethod(typeof(InsanityRemasteredIntegration).GetMethod("IRUpdate", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy));
+                        if (update_method != null)
+                            harmony.Patch(update_method, null, update_postfix);
                         // Only the first type with this name is patched.
                         break;
                     }
