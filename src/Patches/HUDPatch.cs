@@ -39,7 +39,7 @@ namespace DontBlink.Patches
 
             GameObject blinking_meter_go = new GameObject("HUDManagerBlinkMeter");
 
-            RectTransform blinking_meter_rect = blinking_meter_go.AddComponent<RectTransform>();
+            blinking_meter_go.AddComponent<RectTransform>();
             TextMeshProUGUI blinking_meter_txt = blinking_meter_go.AddComponent<TextMeshProUGUI>();
             RectTransform blinking_meter_rtrsfrm = blinking_meter_txt.rectTransform;
 
